@@ -146,10 +146,10 @@ namespace EvaluateExpression{
                 //add sign
                 else if (opr2.IndexOf(textEqu) != -1)
                 {
-                    // "+" or "-" stays inside the token when it starts a value or follows an
+                    // "+" or "-" stays inside the token when it starts a value or follows a number's
                     // exponent "e". This keeps "1e-5" as one number. After ")", the sign is always
                     // treated as an operator.
-                    if ((target == "" || target.Substring(target.Length-1,1)=="e")//target blank or exponent
+                    if ((target == "" || (target.Substring(target.Length-1,1)=="e" && judgeNorF(target.Substring(0,target.Length-1))=="n"))//target blank or number's exponent
                          && equPiece[pmax] != ")")//sign
                     {
                         target = target + textEqu;
@@ -355,10 +355,9 @@ namespace EvaluateExpression{
                 {
                     double kaijyo = 1;
 
-                    // int.Parse throws on text that is not an integer, such as "2.5". That ends
-                    // the evaluation with err0 instead of reaching "Syntax Error". The dummy right
-                    // operand "1" is never read.
-                    if (double.Parse(equPiece[wp-1]) == int.Parse(equPiece[wp-1]))
+                    // A value that is not an integer, such as "2.5", gives "Syntax Error". The
+                    // dummy right operand "1" is never read.
+                    if (double.Parse(equPiece[wp-1]) == System.Math.Floor(double.Parse(equPiece[wp-1])))
                     {
                         for (i=2;i<=double.Parse(equPiece[wp-1]);i++)
                         {
@@ -572,7 +571,7 @@ namespace EvaluateExpression{
                 // asinh(x) = ln(x + sqrt(x²+1)). For example, x=0 gives ln 1 = 0.
                 case "asinh": double asinh = System.Math.Log(double.Parse(num) + System.Math.Sqrt(double.Parse(num) * double.Parse(num) + 1d)); return(asinh.ToString());
                 case "acosh":
-                        if (System.Math.Abs(double.Parse(num)) >= 1)
+                        if (double.Parse(num) >= 1)
                         {
                             double acosh = System.Math.Log(double.Parse(num) + System.Math.Sqrt(double.Parse(num) * double.Parse(num) - 1d)); return(acosh.ToString());
                         }

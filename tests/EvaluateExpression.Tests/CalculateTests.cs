@@ -16,6 +16,8 @@ namespace EvaluateExpression.Tests
         [InlineData("8/2/2", "2")]
         [InlineData("2^3^2", "64")]
         [InlineData("3!+1", "7")]
+        [InlineData("2.5!", "Syntax Error")]
+        [InlineData("2.5!+1", "Evaluation Impossible")]
         [InlineData("((2+3)*(4-1))", "15")]
         [InlineData("-2*3", "-6")]
         [InlineData("2*-3", "-6")]
@@ -41,6 +43,8 @@ namespace EvaluateExpression.Tests
 
         [Theory]
         [InlineData("c", "299792458")]
+        [InlineData("me+1", "1")]
+        [InlineData("2*me-me", "9.1093897E-31")]
         public void ConstantRules(string expression, string expected)
         {
             Assert.Equal(expected, Calculate.Out(expression));
@@ -104,6 +108,7 @@ namespace EvaluateExpression.Tests
         [InlineData("sqrt(-1)")]
         [InlineData("asin(2)")]
         [InlineData("atanh(1)")]
+        [InlineData("acosh(-2)")]
         [InlineData("foo(2)")]
         public void Errors(string expression)
         {
