@@ -36,12 +36,12 @@ namespace EvaluateExpression{
         public static string Out(string expression)
         {
             equ = expression;
-            disassemble();//analysis equation
             radian = true;
             err0   = "Evaluation Impossible";
 
             try
             {
+                disassemble();//analysis equation
                 // Error strings returned by fourfunc or execfunc are not numbers, so the next
                 // double.Parse on them throws. That exception is caught below, so the caller gets
                 // err0.
@@ -56,18 +56,18 @@ namespace EvaluateExpression{
         }
 
         /// <summary>
-        /// angleMode true means radians and false means degrees. radian is set after disassemble,
+        /// angleMode true means radians and false means degrees. radian is set before disassemble,
         /// which does not read it.
         /// </summary>
         public static string Out(string expression, bool angleMode)
         {
             equ = expression;
-            disassemble();//analysis equation
             radian = angleMode;
             err0   = "Evaluation Impossible";
             
              try
             {
+                disassemble();//analysis equation
                 execute();//operation processing
             }
             catch
@@ -243,6 +243,12 @@ namespace EvaluateExpression{
             int p=1;
             int j,k;
 
+            // No piece, or one piece that is not a value, is not an expression.
+            if (pmax<=1 && judgeNorF(equPiece[pmax])=="f")
+            {
+                equPiece[1]=err0;
+            }
+
             //"(" or ")" control loop.
             while (pmax>1)
             {
@@ -266,6 +272,8 @@ namespace EvaluateExpression{
                 {
                     // i scans forward by one piece per turn of the outer loop. It resets to 0
                     // after each pair is collapsed, because the list has shifted.
+                    // Slots past pmax hold stale pieces, so a ")" there is not matched. With no
+                    // ")" left, the scan runs off the array and the caller gets err0.
                     i=i+1;
 
                     switch (equPiece[i])
@@ -274,7 +282,7 @@ namespace EvaluateExpression{
                         case "(" : p=i; break;
 
                             //Search end position
-                        case ")" : 
+                        case ")" when i<=pmax : 
                             int pend=i;
                             int pmove;
                             // The inside of the pair is reduced into the slot that held "(".
@@ -355,9 +363,9 @@ namespace EvaluateExpression{
                 {
                     double kaijyo = 1;
 
-                    // A value that is not an integer, such as "2.5", gives "Syntax Error". The
-                    // dummy right operand "1" is never read.
-                    if (double.Parse(equPiece[wp-1]) == System.Math.Floor(double.Parse(equPiece[wp-1])))
+                    // A value that is not a whole number of 0 or more, such as "2.5" or "-3", gives
+                    // "Syntax Error". The dummy right operand "1" is never read.
+                    if (double.Parse(equPiece[wp-1]) == System.Math.Floor(double.Parse(equPiece[wp-1])) && double.Parse(equPiece[wp-1]) >= 0)
                     {
                         for (i=2;i<=double.Parse(equPiece[wp-1]);i++)
                         {

@@ -10,6 +10,10 @@ namespace EvaluateExpression.Tests
         public void Arithmetic()
         {
             Assert.Equal("14", Calculate.Out("2+3*4"));
+            // Nothing the last call left behind is an answer to an empty one.
+            Assert.Equal("Evaluation Impossible", Calculate.Out(""));
+            // A sum of 501 terms has more pieces than the list holds.
+            Assert.Equal("Evaluation Impossible", Calculate.Out("1" + string.Concat(System.Linq.Enumerable.Repeat("+1", 500))));
         }
 
         [Theory]
@@ -18,6 +22,7 @@ namespace EvaluateExpression.Tests
         [InlineData("3!+1", "7")]
         [InlineData("2.5!", "Syntax Error")]
         [InlineData("2.5!+1", "Evaluation Impossible")]
+        [InlineData("(-3)!", "Syntax Error")]
         [InlineData("((2+3)*(4-1))", "15")]
         [InlineData("-2*3", "-6")]
         [InlineData("2*-3", "-6")]
@@ -110,6 +115,8 @@ namespace EvaluateExpression.Tests
         [InlineData("atanh(1)")]
         [InlineData("acosh(-2)")]
         [InlineData("foo(2)")]
+        [InlineData("foo")]
+        [InlineData("((5)")]
         public void Errors(string expression)
         {
             Assert.Equal("Evaluation Impossible", Calculate.Out(expression));
