@@ -414,8 +414,7 @@ namespace EvaluateExpression{
                     // Results go back into the list as text and are parsed again at the next step.
                     // Precision and format therefore follow double.ToString and double.Parse in
                     // the current culture.
-                    double mozi = System.Math.Pow(double.Parse(equPiece[wp-1]),double.Parse(equPiece[wp+1]));
-                    wkstr=mozi.ToString();
+                    wkstr = System.Math.Pow(double.Parse(equPiece[wp-1]),double.Parse(equPiece[wp+1])).ToString();
 
                     equPiece[wp-1] = wkstr;//Save the results.
 
@@ -450,13 +449,11 @@ namespace EvaluateExpression{
                 {
                     if (equPiece[wp] == "*")
                     {
-                        double kake = double.Parse(equPiece[wp-1]) * double.Parse(equPiece[wp+1]);
-                        wkstr=kake.ToString();
+                        wkstr = (double.Parse(equPiece[wp-1]) * double.Parse(equPiece[wp+1])).ToString();
                     }
                     else
                     {
-                        double warand = double.Parse(equPiece[wp-1]) / double.Parse(equPiece[wp+1]);
-                        wkstr=warand.ToString();
+                        wkstr = (double.Parse(equPiece[wp-1]) / double.Parse(equPiece[wp+1])).ToString();
                     }
 
                     equPiece[wp-1] = wkstr;//Save the results.
@@ -492,8 +489,7 @@ namespace EvaluateExpression{
                 {
                     if (equPiece[wp] == "+")
                     {
-                        double tasu = double.Parse(equPiece[wp-1]) + double.Parse(equPiece[wp+1]);
-                        wkstr=tasu.ToString();
+                        wkstr = (double.Parse(equPiece[wp-1]) + double.Parse(equPiece[wp+1])).ToString();
                     }
                     else
                     {
