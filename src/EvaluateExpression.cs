@@ -534,50 +534,50 @@ namespace EvaluateExpression{
 
             switch (func)//many functions.
             {
-                case "sin": double sin = System.Math.Sin(degree*(double.Parse(num))); return(sin.ToString());
-                case "cos": double cos = System.Math.Cos(degree*(double.Parse(num))); return(cos.ToString());
-                case "tan": double tan = System.Math.Tan(degree*(double.Parse(num))); return(tan.ToString());
-                case "cosec": double cosec = 1d/System.Math.Sin(degree*(double.Parse(num))); return(cosec.ToString());
-                case "sec": double sec = 1d/System.Math.Cos(degree*(double.Parse(num))); return(sec.ToString());
-                case "cot": double cot = 1d/System.Math.Tan(degree*(double.Parse(num))); return(cot.ToString());
+                case "sin": return(System.Math.Sin(degree*(double.Parse(num))).ToString());
+                case "cos": return(System.Math.Cos(degree*(double.Parse(num))).ToString());
+                case "tan": return(System.Math.Tan(degree*(double.Parse(num))).ToString());
+                case "cosec": return((1d/System.Math.Sin(degree*(double.Parse(num)))).ToString());
+                case "sec": return((1d/System.Math.Cos(degree*(double.Parse(num)))).ToString());
+                case "cot": return((1d/System.Math.Tan(degree*(double.Parse(num)))).ToString());
                 // "log" and "ln" are both the natural logarithm.
                 case "log":
                 case "ln" :
                         if (double.Parse(num) > 0)
                         {
-                            double loge = System.Math.Log(double.Parse(num)); return(loge.ToString());
+                            return(System.Math.Log(double.Parse(num)).ToString());
                         }
                         else { return(err0); }
                 case "log10":
                         if (double.Parse(num) > 0)
                         {
-                            double log10 = System.Math.Log10(double.Parse(num)); return(log10.ToString());
+                            return(System.Math.Log10(double.Parse(num)).ToString());
                         }
                         else { return(err0); }
-                case "exp": double exp = System.Math.Exp(double.Parse(num)); return(exp.ToString());
-                case "abs": double abs = System.Math.Abs(double.Parse(num)); return(abs.ToString());
+                case "exp": return(System.Math.Exp(double.Parse(num)).ToString());
+                case "abs": return(System.Math.Abs(double.Parse(num)).ToString());
                 case "asin":
                         if (System.Math.Abs(double.Parse(num)) <= 1)
                         {
-                            double asin = System.Math.Asin(double.Parse(num)) / degree; return(asin.ToString());
+                            return((System.Math.Asin(double.Parse(num)) / degree).ToString());
                         }
                         else { return(err0); }
                 case "acos":
                         if (System.Math.Abs(double.Parse(num)) <= 1)
                         {
-                            double acos = System.Math.Acos(double.Parse(num)) / degree; return(acos.ToString());
+                            return((System.Math.Acos(double.Parse(num)) / degree).ToString());
                         }
                         else { return(err0); }
-                case "atan": double atan = System.Math.Atan(double.Parse(num)) / degree; return(atan.ToString());
-                case "sinh": double sinh = System.Math.Sinh(double.Parse(num)); return(sinh.ToString());
-                case "cosh": double cosh = System.Math.Cosh(double.Parse(num)); return(cosh.ToString());
-                case "tanh": double tanh = System.Math.Tanh(double.Parse(num)); return(tanh.ToString());
+                case "atan": return((System.Math.Atan(double.Parse(num)) / degree).ToString());
+                case "sinh": return(System.Math.Sinh(double.Parse(num)).ToString());
+                case "cosh": return(System.Math.Cosh(double.Parse(num)).ToString());
+                case "tanh": return(System.Math.Tanh(double.Parse(num)).ToString());
                 // asinh(x) = ln(x + sqrt(x²+1)). For example, x=0 gives ln 1 = 0.
-                case "asinh": double asinh = System.Math.Log(double.Parse(num) + System.Math.Sqrt(double.Parse(num) * double.Parse(num) + 1d)); return(asinh.ToString());
+                case "asinh": return(System.Math.Log(double.Parse(num) + System.Math.Sqrt(double.Parse(num) * double.Parse(num) + 1d)).ToString());
                 case "acosh":
                         if (double.Parse(num) >= 1)
                         {
-                            double acosh = System.Math.Log(double.Parse(num) + System.Math.Sqrt(double.Parse(num) * double.Parse(num) - 1d)); return(acosh.ToString());
+                            return(System.Math.Log(double.Parse(num) + System.Math.Sqrt(double.Parse(num) * double.Parse(num) - 1d)).ToString());
                         }
                         else { return(err0); }
                 case "atanh":
@@ -585,17 +585,17 @@ namespace EvaluateExpression{
                         {
                             // atanh(x) = ½·ln((1+x)/(1−x)). The domain check excludes |x| ≥ 1,
                             // where the quotient is zero, negative or infinite.
-                            double atanh = System.Math.Log((1d + double.Parse(num)) / (1d - double.Parse(num))) / 2d; return(atanh.ToString());
+                            return((System.Math.Log((1d + double.Parse(num)) / (1d - double.Parse(num))) / 2d).ToString());
                         }
                         else { return(err0); }
                 case "ceil":
-                case "ceiling": double ceiling = System.Math.Ceiling(double.Parse(num)); return(ceiling.ToString());
-                case "floor" : double floor = System.Math.Floor(double.Parse(num)); return(floor.ToString());
+                case "ceiling": return(System.Math.Ceiling(double.Parse(num)).ToString());
+                case "floor" : return(System.Math.Floor(double.Parse(num)).ToString());
                 case "fix":
-                case "truncate": double truncate = System.Math.Truncate(double.Parse(num)); return(truncate.ToString());
+                case "truncate": return(System.Math.Truncate(double.Parse(num)).ToString());
                 // Math.Round with one argument rounds midpoints to the nearest even number, so 2.5
                 // gives 2.
-                case "round" : double round = System.Math.Round(double.Parse(num)); return(round.ToString());
+                case "round" : return(System.Math.Round(double.Parse(num)).ToString());
                 case "sign" : return(System.Math.Sign(double.Parse(num)).ToString());
                 case "sqrt":
                         if (double.Parse(num) >= 0)
